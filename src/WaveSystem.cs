@@ -66,6 +66,7 @@ public class WaveSystem : MonoBehaviour
 
         maxThiefEnemyCount = startThiefEnemyCount;
         maxOtherEnemyCount = startOtherEnemyCount;
+        WaveCount.waveCount = 0;
 
         StartCoroutine(WaitForFirstWave());
     }
@@ -98,6 +99,7 @@ public class WaveSystem : MonoBehaviour
                 // waveCount was already advanced by GrowWaves when spawning finished, so the wave
                 // just cleared is waveCount - 1.
                 w.topText = "Wave " + (waveCount -1).ToString() + " Cleared";
+                WaveCount.waveCount = waveCount - 1;
 
                 FindObjectOfType<Tower>().playerTickets += Random.Range(2, 6);
                 FindObjectOfType<Tower>().ChangeHealth(5);
