@@ -220,12 +220,14 @@ public class Tower : MonoBehaviour
                 case 2:
                     rolledSpeed = roll;
                     rolledSpeed /= 100;
+                    rollRng = roll * 2;
                     DamageNumber damageNumber1 = Instantiate(textPrefab, textSpawnPos.transform.position, Quaternion.identity).GetComponent<DamageNumber>();
                     damageNumber1.leftText = "+" + roll.ToString() + "% Speed?";
                     damageNumber1.gameObject.transform.localScale = Vector3.one;
                     break;
                 case 3:
                     rolledCD = 1f / (1f + roll / 100f);
+                    rollRng = roll;
                     DamageNumber damageNumber2 = Instantiate(textPrefab, textSpawnPos.transform.position, Quaternion.identity).GetComponent<DamageNumber>();
                     damageNumber2.leftText = "+" + roll.ToString() + "% Shooting Speed?";
                     damageNumber2.gameObject.transform.localScale = Vector3.one;
@@ -281,7 +283,8 @@ public class Tower : MonoBehaviour
         if(rolledSpeed > 0)
         {
             DamageNumber damageNumber1 = Instantiate(textPrefab, FindObjectOfType<PlayerMovement>().transform.position, Quaternion.identity).GetComponent<DamageNumber>();
-            // These messages read rollRng, which SlotRoll sets, not the tutorial's own roll value.
+            // These messages read rollRng, which SlotRollTutorial also sets for its speed and shooting
+            // rolls.
             damageNumber1.leftText = "+" + (rollRng / 2).ToString() + "% Speed it is!";
             damageNumber1.gameObject.transform.localScale = Vector3.one * 0.75f;
         }
