@@ -84,10 +84,12 @@ public class MachineTests
     {
         Scenes s = Play.Game(false);
         Transform middle = s.tower.transform.Find("MiddlePoint");
-        Enemy thief = Play.Spawn(s.thiefEnemy, 6f, 2f).GetComponent<Enemy>();
+        Enemy thief = Play.Spawn(s.thiefEnemy, 0f, -4f).GetComponent<Enemy>();
         Engine.Play(2f);
         Assert.True(Vector2.Distance(thief.transform.position, middle.position) < 1.5f);
         Assert.Equal(Vector2.zero, thief.rb.velocity);
+        // Standing, it faces the way it last walked.
+        Assert.Equal("EnemyUpIdle", thief.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
         Assert.Equal(1f, s.tower.moneyBarFill.fillAmount);
         Engine.Play(2f);
         Assert.Equal(0.95f, s.tower.moneyBarFill.fillAmount);

@@ -89,6 +89,13 @@ public class PlayerTests
         Assert.True(health.GetHealth() > health.maxHealth - 7 || movement.moveSpeed > movement.startMoveSpeed || shoot.shootSpeed < shoot.startShootSpeed);
         Assert.Single(Object.FindObjectsOfType<DamageNumber>(), n => n.leftText.EndsWith("!"));
         Assert.Equal(5, Object.FindObjectsOfType<HomingBullet>().Length);
+
+        // A bullet loads every 5 seconds, and the sixth fires the revolver by itself.
+        gun.bulletsInMag = 5;
+        int before = health.GetHealth();
+        Engine.Play(4.5f);
+        Assert.Equal(0, gun.bulletsInMag);
+        Assert.Equal(before - 2, health.GetHealth());
     }
 
     [Fact]
