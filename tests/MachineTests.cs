@@ -7,6 +7,23 @@ public class MachineTests
 {
     private static string Popup(string ending) => Object.FindObjectsOfType<DamageNumber>().Select(n => n.leftText).SingleOrDefault(t => t != null && t.EndsWith(ending));
 
+    /// <summary>
+    /// With an offer shown, walks the player to just short of the distance, where it still stands,
+    /// then to the distance, where the offer is applied as shown.
+    /// </summary>
+    private static void WalkAwayToAccept(Scenes s, float distance)
+    {
+        string offer = Popup("?");
+        Assert.NotNull(offer);
+        s.player.transform.position = s.tower.transform.position - new Vector3(0f, distance - 0.5f, 0f);
+        Engine.Frame();
+        Assert.True(s.tower.rolled);
+        s.player.transform.position = s.tower.transform.position - new Vector3(0f, distance, 0f);
+        Engine.Frame();
+        Assert.False(s.tower.rolled);
+        Assert.Equal(offer.Replace("?", " it is!"), Popup("it is!"));
+    }
+
     [Fact]
     public void EPullsOutOfAWaveWithinThreeWithATicketAndWalkingToFiveAppliesTheOfferAndStartsAWave()
     {
@@ -31,18 +48,8 @@ public class MachineTests
         Engine.Play(0.9f);
         Assert.Null(Popup("?"));
         Engine.Play(0.2f);
-        string offer = Popup("?");
-        Assert.NotNull(offer);
-        Engine.Frame();
         Assert.Equal("x0", s.text.text);
-
-        s.player.transform.position = new Vector3(0f, -1.5f, 0f);
-        Engine.Frame();
-        Assert.True(s.tower.rolled);
-        s.player.transform.position = new Vector3(0f, -2f, 0f);
-        Engine.Frame();
-        Assert.False(s.tower.rolled);
-        Assert.Equal(offer.Replace("?", " it is!"), Popup("it is!"));
+        WalkAwayToAccept(s, 5f);
         Assert.True(health.GetHealth() > 10 || health.maxHealth > 20 || movement.moveSpeed > movement.startMoveSpeed || shoot.shootSpeed < shoot.startShootSpeed);
         Assert.Contains(Object.FindObjectsOfType<DamageNumber>(), n => n.topText == "Wave 1");
 
@@ -68,15 +75,7 @@ public class MachineTests
         s.tower.enabled = true;
         Play.Press(KeyCode.E);
         Engine.Play(1.1f);
-        string offer = Popup("?");
-        Assert.NotNull(offer);
-        s.player.transform.position = new Vector3(0f, -0.5f, 0f);
-        Engine.Frame();
-        Assert.True(s.tower.rolled);
-        s.player.transform.position = new Vector3(0f, -1f, 0f);
-        Engine.Frame();
-        Assert.False(s.tower.rolled);
-        Assert.Equal(offer.Replace("?", " it is!"), Popup("it is!"));
+        WalkAwayToAccept(s, 4f);
     }
 
     [Fact]
