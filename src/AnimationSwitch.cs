@@ -16,10 +16,10 @@ public class AnimationSwitch : MonoBehaviour
     }
 
     public void SwitchAnimation(string animName, bool flip = false){
-        // Skip when this clip already plays on layer 0, so it isn't restarted; flip stays
-        // unchanged then.
+        // Skip when this clip already plays on layer 0, so it isn't restarted; flip is set either
+        // way.
+        GetComponent<SpriteRenderer>().flipX = flip;
         if(_animator.GetCurrentAnimatorClipInfo(0)[0].clip.name == animName) return;
         _animator.Play(animName);
-        GetComponent<SpriteRenderer>().flipX = flip;
     }
 }

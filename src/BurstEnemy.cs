@@ -49,9 +49,8 @@ public class BurstEnemy : Enemy
                 shootCoroutine = null;
             }
             
-            // Move multiplies by moveSpeed again, so the resulting speed is moveSpeed squared,
-            // e.g. 3 gives 9.
-            Move((target.position - transform.position).normalized * moveSpeed);
+            // Move multiplies the direction by moveSpeed.
+            Move((target.position - transform.position).normalized);
         }
         
     }
@@ -75,9 +74,9 @@ public class BurstEnemy : Enemy
             for (int i = 0; i < 5; i++)
             {
                 yield return new WaitForSeconds(shootSpeed);
-                // Offsets for i = 0..4 are -25, -15, -5, 5 and 15 degrees, so the fan leans 5
-                // degrees to one side of the line to the target.
-                Shoot((i - 2.5f) * 10f, target);
+                // Offsets for i = 0..4 are -20, -10, 0, 10 and 20 degrees, so the fan is centred on
+                // the line to the target.
+                Shoot((i - 2f) * 10f, target);
             }
             
             // The first shot of each burst also waits shootSpeed, so a full cycle takes 5 ×

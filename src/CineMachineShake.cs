@@ -13,6 +13,7 @@ public class CineMachineShake : MonoBehaviour
     private CinemachineBasicMultiChannelPerlin _perlin;
     [SerializeField] private float shakeAmplitude = 1.2f;
     [SerializeField] private float shakeLength = 0.2f;
+    private Coroutine shakeStop;
     
     // Start is called before the first frame update
     void Start()
@@ -33,8 +34,9 @@ public class CineMachineShake : MonoBehaviour
     {
         vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = shakeAmplitude;
         
-        // Each call starts its own timer, so an earlier timer can end a later shake early.
-        StartCoroutine(ShakeStop());
+        // Each call restarts the timer, so an earlier timer cannot end a later shake early.
+        if (shakeStop != null) StopCoroutine(shakeStop);
+        shakeStop = StartCoroutine(ShakeStop());
     }
 
     private IEnumerator ShakeStop()

@@ -46,8 +46,8 @@ public class MageEnemy : Enemy
                 shootCoroutine = null;
             }
             
-            // As in BurstEnemy, moveSpeed is applied twice, once here and once in Move.
-            Move((target.position - transform.position).normalized * moveSpeed);
+            // As in BurstEnemy, Move applies moveSpeed.
+            Move((target.position - transform.position).normalized);
         }
         
     }

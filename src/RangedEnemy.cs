@@ -51,7 +51,7 @@ public class RangedEnemy : Enemy
                 shootCoroutine = null;
             }
 
-            Move((target.position - transform.position).normalized * moveSpeed);
+            Move((target.position - transform.position).normalized);
         }
     }
 

@@ -199,8 +199,8 @@ public class Tower : MonoBehaviour
 
         if(bigRoll <= 90)
         {
-            // Tutorial rolls are smaller (3..10), and the cooldown uses 1/(1+r/100), e.g. 10 gives
-            // about 0.909.
+            // Tutorial rolls are smaller (3..10) and, as in SlotRoll, percentages of the starting
+            // speed and cooldown, e.g. 10 cuts the cooldown by a tenth.
             int roll = Random.Range(3, 11);
             int smallRoll = Random.Range(1, 5);
             
@@ -218,7 +218,7 @@ public class Tower : MonoBehaviour
                     damageNumber.gameObject.transform.localScale = Vector3.one;
                     break;
                 case 2:
-                    rolledSpeed = roll;
+                    rolledSpeed = playerMovement.startMoveSpeed * roll;
                     rolledSpeed /= 100;
                     rollRng = roll * 2;
                     DamageNumber damageNumber1 = Instantiate(textPrefab, textSpawnPos.transform.position, Quaternion.identity).GetComponent<DamageNumber>();
@@ -226,7 +226,7 @@ public class Tower : MonoBehaviour
                     damageNumber1.gameObject.transform.localScale = Vector3.one;
                     break;
                 case 3:
-                    rolledCD = 1f / (1f + roll / 100f);
+                    rolledCD = playerShoot.startShootSpeed * roll / 100f;
                     rollRng = roll;
                     DamageNumber damageNumber2 = Instantiate(textPrefab, textSpawnPos.transform.position, Quaternion.identity).GetComponent<DamageNumber>();
                     damageNumber2.leftText = "+" + roll.ToString() + "% Shooting Speed?";

@@ -164,9 +164,9 @@ public class TutorialManager : MonoBehaviour
                     yield return new WaitForSeconds(1f);
                     // Started without waiting, so both lines type out at once while the E press is
                     // awaited.
-                    StartCoroutine(SpeakText("press E.", .1f));
+                    Coroutine pressE = StartCoroutine(SpeakText("press E.", .1f));
                     yield return new WaitForSeconds(.3f);
-                    StartCoroutine(GunSpeakText("i'm ur gun btw :3", .08f));
+                    Coroutine gunLine = StartCoroutine(GunSpeakText("i'm ur gun btw :3", .08f));
                     // Finds the Tower even if it is inactive and enables it so E presses start
                     // being handled.
                     FindObjectOfType<Tower>(true).enabled = true;
@@ -175,7 +175,9 @@ public class TutorialManager : MonoBehaviour
                         if (Input.GetKeyDown(KeyCode.E)) break;
                         yield return null;
                     }
-                    // An empty string clears the gun's text box.
+                    // Lines still typing stop; an empty string clears the gun's text box.
+                    StopCoroutine(pressE);
+                    StopCoroutine(gunLine);
                     StartCoroutine(GunSpeakText("", .08f));
 
                     yield return SpeakText("walk away from the slot machine to accept its offer.", .1f);

@@ -28,7 +28,7 @@ public class EnemyTests
     public void ShootersStopInRangeFireTheirPatternAndChaseBeyondTheirFarRange()
     {
         // The player is straight below, at 270 degrees.
-        Assert.Equal(new[] { 245, 255, 265, 275, 285 }, Fire(s => s.burstEnemy, 1.6f, 8f));
+        Assert.Equal(new[] { 250, 260, 270, 280, 290 }, Fire(s => s.burstEnemy, 1.6f, 8f));
         Assert.Equal(new[] { 270, 270, 270 }, Fire(s => s.rangedEnemy, 4.1f, 10f));
         Assert.Equal(new[] { 0, 45, 90, 135, 180, 225, 270, 315 }, Fire(s => s.mageEnemy, 2.2f, 10f));
     }

@@ -64,7 +64,7 @@ public class MachineTests
     [Fact]
     public void TheTutorialMachineTakesEOnceEnabledAndAcceptsAtFour()
     {
-        Random.InitState(0);
+        Random.InitState(15);
         Scenes s = Scenes.Tutorial();
         Engine.Frame();
         s.player.transform.position = new Vector3(0f, 0.5f, 0f);
@@ -76,6 +76,8 @@ public class MachineTests
         Play.Press(KeyCode.E);
         Engine.Play(1.1f);
         WalkAwayToAccept(s, 4f);
+        // "+10% Shooting Speed" cuts a tenth of the starting cooldown.
+        Assert.Equal(0.27f, s.player.GetComponent<PlayerShoot>().shootSpeed, 0.001f);
     }
 
     [Fact]
