@@ -18,7 +18,7 @@ public class Bullet : MonoBehaviour
     {
         // Only the direction counts: (3,4) becomes (0.6,0.8)*7. A zero moveDirection leaves the
         // bullet still.
-        rb.velocity = new Vector2(moveDirection.x, moveDirection.y).normalized * moveSpeed;
+        rb.velocity = moveDirection.normalized * moveSpeed;
 
         // Bullets that hit nothing vanish after 5 seconds.
         Destroy(this.gameObject, 5);

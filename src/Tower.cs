@@ -218,8 +218,7 @@ public class Tower : MonoBehaviour
                     damageNumber.gameObject.transform.localScale = Vector3.one;
                     break;
                 case 2:
-                    rolledSpeed = playerMovement.startMoveSpeed * roll;
-                    rolledSpeed /= 100;
+                    rolledSpeed = playerMovement.startMoveSpeed * roll / 100f;
                     rollRng = roll * 2;
                     DamageNumber damageNumber1 = Instantiate(textPrefab, textSpawnPos.transform.position, Quaternion.identity).GetComponent<DamageNumber>();
                     damageNumber1.leftText = "+" + roll.ToString() + "% Speed?";

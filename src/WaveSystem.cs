@@ -227,8 +227,6 @@ public class WaveSystem : MonoBehaviour
         int rndSpawnPoint = Random.Range(0, enemySpawns.Count);
 
         // z is forced to 0 so enemies spawn on the 2D plane whatever the spawn object's depth.
-        Vector3 spawnPos = new Vector3(enemySpawns[rndSpawnPoint].transform.position.x, enemySpawns[rndSpawnPoint].transform.position.y, 0);
-
-        return spawnPos;
+        return new Vector3(enemySpawns[rndSpawnPoint].transform.position.x, enemySpawns[rndSpawnPoint].transform.position.y, 0);
     }
 }
