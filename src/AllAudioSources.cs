@@ -13,11 +13,7 @@ public class AllAudioSources : MonoBehaviour
     public List<AudioClip> enemyDeathAudioClipsList = new List<AudioClip>();
     [Header("Coin Gun Audio")]
     public List<AudioClip> coinGunAudioClipsList = new List<AudioClip>();
-    /// <summary>
-    /// This header repeats the coin gun label although the list holds empty revolver clips, so the
-    /// Inspector shows two sections with the same title.
-    /// </summary>
-    [Header("Coin Gun Audio")]
+    [Header("Empty Revolver Audio")]
     public List<AudioClip> emptyRevolverClipsList = new List<AudioClip>();
     [Header("Enemy Bullet Audio")]
     public List<AudioClip> enemyGunAudioClipsList = new List<AudioClip>();

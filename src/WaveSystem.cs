@@ -210,8 +210,8 @@ public class WaveSystem : MonoBehaviour
 
         for (int i = 0; i < enemyGrowFactor; i++)
         {
-            // Keeps thieves at about a quarter of the others: with 2 thieves and 6 others, 6 < 6
-            // is false... 6 <= 6 is true, so a thief is added.
+            // Keeps thieves at about a quarter of all enemies: with 2 thieves and 6 others, 6 <= 6
+            // holds, so a thief is added.
             if (maxThiefEnemyCount * 3 <= maxOtherEnemyCount)
                 maxThiefEnemyCount++;
             else
