@@ -25,15 +25,15 @@ public class CameraTarget : MonoBehaviour
         // plane.
         cameraTarget.z = 0;
 
-        Vector3 cameraTransform = cameraTarget - player.position;
+        Vector3 cameraOffset = cameraTarget - player.position;
         
-        if (cameraTransform.magnitude > threshhold)
+        if (cameraOffset.magnitude > threshhold)
         {
             // Caps the offset length but keeps its direction; with threshhold 3 a mouse 10 units
             // away gives an offset of 3.
-            cameraTransform = cameraTransform.normalized * threshhold;
+            cameraOffset = cameraOffset.normalized * threshhold;
         }
 
-        transform.position = player.position + cameraTransform;
+        transform.position = player.position + cameraOffset;
     }
 }
